@@ -461,8 +461,8 @@ namespace TweakConsole
         //draws text for the console
         public override void Draw(GameTime gameTime)
         {
-
-            spriteBatch.Begin();
+            //the colours below are straight alpha, so blend them that way: a closed console draws nothing.
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             //provides a template for determining where the actual console is located.
             float yPos = ((1 - ConsoleHeight) / 2);
             Rectangle console = new Rectangle((int)(graphicsDevice.Viewport.Width * ConsoleX), (int)(graphicsDevice.Viewport.Height * yPos), (int)(graphicsDevice.Viewport.Width * ConsoleWidth), (int)(graphicsDevice.Viewport.Height * ConsoleHeight));
