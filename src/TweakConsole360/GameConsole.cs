@@ -51,7 +51,7 @@ namespace TweakConsole
         float cursorTimer;
 
         //the 'Alphabet' of the console
-        string Alphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz _1234567890=.,()";
+        string Alphabet = "ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz _1234567890=.,():";
 
         //data for when selecting a tweakable
         static Dictionary<string, Tweakable> Tweakables = new Dictionary<string, Tweakable>();
