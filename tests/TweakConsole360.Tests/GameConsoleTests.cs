@@ -38,7 +38,9 @@ namespace TweakConsole360.Tests
         {
             player.Show(false);
             player.Key(Player.Tilde, true);
-            player.Frames(3);
+            player.Frame();
+            Assert.True(player.Console.IsVisible);
+            player.Frame();
             Assert.True(player.Console.IsVisible);
             player.Key(Player.Tilde, false);
             player.Frame();
@@ -52,10 +54,7 @@ namespace TweakConsole360.Tests
             player.Show(false);
             foreach (bool visible in new[] { true, false })
             {
-                player.Button(Player.ButtonBack, true);
-                player.Frame();
-                player.Button(Player.ButtonBack, false);
-                player.Frame();
+                player.PressButton(Player.ButtonBack);
                 Assert.Equal(visible, player.Console.IsVisible);
             }
         }
@@ -120,10 +119,7 @@ namespace TweakConsole360.Tests
         {
             Console.SetIn(new StringReader("Echo(from the guide)\n"));
             player.Show(true);
-            player.Button(Player.ButtonA, true);
-            player.Frame();
-            player.Button(Player.ButtonA, false);
-            player.Frame();
+            player.PressButton(Player.ButtonA);
             for (int i = 0; i < 100 && !player.Lines.Contains("System::from the guide"); i++)
                 Thread.Sleep(50);
             Assert.Equal(new[] { "User::Echo(from the guide)", "System::from the guide" }, player.Lines.TakeLast(2));

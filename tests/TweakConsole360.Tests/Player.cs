@@ -86,9 +86,13 @@ namespace TweakConsole360.Tests
             pushEvent(ev);
         }
 
-        public void Button(int button, bool down)
+        //a pad button held for one frame, then let go
+        public void PressButton(int button)
         {
-            setVirtualButton(pad, button, (byte)(down ? 1 : 0));
+            setVirtualButton(pad, button, 1);
+            Frame();
+            setVirtualButton(pad, button, 0);
+            Frame();
         }
 
         //keys held together for one frame, then let go
