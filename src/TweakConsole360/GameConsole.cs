@@ -415,7 +415,7 @@ namespace TweakConsole
                     //update the var names in the library
                     for (int i = 0; i < VarNames.Count; i++)
                     {
-                        if (VarNames[i].StartsWith(t.Name))
+                        if (VarNames[i].StartsWith(t.Name + " = "))
                         {
                             VarNames[i] = t.Name + " = " + t.GetValue();
                         }
@@ -425,7 +425,7 @@ namespace TweakConsole
                 }
             }
             //if we've formatted str right
-            else if (str.IndexOf('(') >= 0 && str.IndexOf(')') >= 0)
+            else if (str.IndexOf('(') >= 0 && str.IndexOf(')', str.IndexOf('(')) >= 0)
             {
                 //get the function name
                 string function = str.Substring(0, str.IndexOf('(')).Trim().ToLower();
@@ -446,7 +446,7 @@ namespace TweakConsole
             //get the entered text
             string newString = Guide.EndShowKeyboardInput(res);
 
-            if (newString.Trim().ToLower().Length > 0)
+            if (newString != null && newString.Trim().ToLower().Length > 0)
             {
                 //the trimmed string
                 string trimmed = newString.Trim();

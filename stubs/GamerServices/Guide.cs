@@ -1,6 +1,7 @@
 // Stand-in for the Xbox 360 Guide of XNA's GamerServices, which MonoGame does not have: it holds only
 // what GameConsole calls, and its keyboard input is the plainest one, a line read from standard input.
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Microsoft.Xna.Framework.GamerServices
@@ -14,10 +15,11 @@ namespace Microsoft.Xna.Framework.GamerServices
         {
             IsVisible = true;
             Console.WriteLine(title + ": " + description);
-            //the default text at the end of input
-            Task<string> input = Task.Factory.StartNew(s => Console.ReadLine() ?? defaultText, state);
+            //null at the end of input, as when the player cancels
+            Task<string> input = Task.Factory.StartNew(s => Console.ReadLine(), state);
+            //the callback runs on a pool thread, where what it throws ends the game
             if (callback != null)
-                input.ContinueWith(t => callback(t));
+                input.ContinueWith(t => ThreadPool.QueueUserWorkItem(_ => callback(t)));
             return input;
         }
 

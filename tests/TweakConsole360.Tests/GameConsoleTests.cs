@@ -20,6 +20,7 @@ namespace TweakConsole360.Tests
         static TweakDouble DoubleVar = new TweakDouble("Double_Var", 1);
         static TweakBoolean BooleanVar = new TweakBoolean("Boolean_Var", false);
         static TweakInt32 Lives = new TweakInt32("Lives", 3);
+        static TweakInt32 LivesLeft = new TweakInt32("Lives_Left", 3);
 
         readonly Player player;
 
@@ -89,6 +90,7 @@ namespace TweakConsole360.Tests
             player.Enter("Double_Var = 0.25");
             player.Enter("Boolean_Var = true");
             player.Enter("Int32_Var = x");
+            player.Enter("Lives = 4");
 
             Assert.Equal(16, (short)Int16Var);
             Assert.Equal(32, (int)Int32Var);
@@ -100,6 +102,7 @@ namespace TweakConsole360.Tests
             Assert.Equal(0.25, DoubleVar.Value);
             Assert.True(BooleanVar);
             Assert.Contains("Int32_Var = 32", player.Names);
+            Assert.Contains("Lives_Left = 3", player.Names);
         }
 
         [Fact]
@@ -108,6 +111,7 @@ namespace TweakConsole360.Tests
             string got = null;
             GameConsole.AddFunction("Greet", parameters => got = parameters);
             player.Show(true);
+            player.Enter("Greet)(");
             player.Enter("Greet(some text)");
             Assert.Equal("some text", got);
             player.Enter("Echo(hi)");
@@ -117,6 +121,13 @@ namespace TweakConsole360.Tests
         [Fact]
         public void AOnAPadRunsTheGuidesInputAsACommand()
         {
+            //a cancelled input runs nothing
+            Console.SetIn(new StringReader(""));
+            player.Show(true);
+            player.PressButton(Player.ButtonA);
+            for (int i = 0; i < 100 && Microsoft.Xna.Framework.GamerServices.Guide.IsVisible; i++)
+                Thread.Sleep(50);
+
             Console.SetIn(new StringReader("Echo(from the guide)\n"));
             player.Show(true);
             player.PressButton(Player.ButtonA);
