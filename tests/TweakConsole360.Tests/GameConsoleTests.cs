@@ -121,15 +121,14 @@ namespace TweakConsole360.Tests
         [Fact]
         public void AOnAPadRunsTheGuidesInputAsACommand()
         {
+            player.Show(true);
             //a cancelled input runs nothing
             Console.SetIn(new StringReader(""));
-            player.Show(true);
             player.PressButton(Player.ButtonA);
             for (int i = 0; i < 100 && Microsoft.Xna.Framework.GamerServices.Guide.IsVisible; i++)
                 Thread.Sleep(50);
 
             Console.SetIn(new StringReader("Echo(from the guide)\n"));
-            player.Show(true);
             player.PressButton(Player.ButtonA);
             for (int i = 0; i < 100 && !player.Lines.Contains("System::from the guide"); i++)
                 Thread.Sleep(50);
