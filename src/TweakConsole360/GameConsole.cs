@@ -517,15 +517,15 @@ namespace TweakConsole
                     textColor, 0, Vector2.Zero, graphicsDevice.Viewport.Height / 1536f * TextScale, SpriteEffects.None, 0);
             }
 
-            Vector2 spaceSize = Font.MeasureString(inputStr);
+            Vector2 inputSize = Font.MeasureString(inputStr);
             spriteBatch.DrawString(Font, inputStr,
                 new Vector2(inputText.X +
                 graphicsDevice.Viewport.Width * 0.005f, inputText.Center.Y),
-                textColor, 0, new Vector2(0, spaceSize.Y / 2), graphicsDevice.Viewport.Height / 600f, SpriteEffects.None, 0);
+                textColor, 0, new Vector2(0, inputSize.Y / 2), graphicsDevice.Viewport.Height / 600f, SpriteEffects.None, 0);
 
             Color cursorClr = new Color(1f, 1f, 1f, (cursorTimer > 0.5f ? alpha : 0));
 
-            spriteBatch.Draw(texWhite, new Rectangle((int)(inputText.X + graphicsDevice.Viewport.Width * 0.005f + (spaceSize.X * (graphicsDevice.Viewport.Height / 600f))), inputText.Y, 1, inputText.Height), cursorClr);
+            spriteBatch.Draw(texWhite, new Rectangle((int)(inputText.X + graphicsDevice.Viewport.Width * 0.005f + (inputSize.X * (graphicsDevice.Viewport.Height / 600f))), inputText.Y, 1, inputText.Height), cursorClr);
 
 
             if (inputStr.Length > 0)
@@ -534,25 +534,25 @@ namespace TweakConsole
 
                 for (int i = 0; i < VarNames.Count; i++)
                 {
-                    string test = VarNames[i];
-                    string test2 = inputStr;
-                    if (test.Length < test2.Length)
+                    string name = VarNames[i];
+                    string typed = inputStr;
+                    if (name.Length < typed.Length)
                     {
-                        test2 = test2.Substring(0, test.Length);
+                        typed = typed.Substring(0, name.Length);
                     }
-                    if (test2.Length < test.Length)
+                    if (typed.Length < name.Length)
                     {
-                        test = test.Substring(0, test2.Length);
+                        name = name.Substring(0, typed.Length);
                     }
-                    if (test.CompareTo(test2) >= 0)
+                    if (name.CompareTo(typed) >= 0)
                     {
-                        if (test.CompareTo(test2) > 0)
+                        if (name.CompareTo(typed) > 0)
                             break;
-                        Vector2 spaceSize2 = Font.MeasureString(VarNames[i]);
+                        Vector2 nameSize = Font.MeasureString(VarNames[i]);
                         spriteBatch.DrawString(Font, VarNames[i],
                             new Vector2(inputText.X + graphicsDevice.Viewport.Width * 0.005f,
                             inputText.Center.Y + (1 + displayed) * 0.03f * graphicsDevice.Viewport.Height),
-                            textColor, 0, new Vector2(0, spaceSize2.Y / 2), graphicsDevice.Viewport.Height / 768f, SpriteEffects.None, 0);
+                            textColor, 0, new Vector2(0, nameSize.Y / 2), graphicsDevice.Viewport.Height / 768f, SpriteEffects.None, 0);
                         displayed++;
                         if (displayed >= 5)
                             break;
