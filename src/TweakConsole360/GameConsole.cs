@@ -135,7 +135,7 @@ namespace TweakConsole
 
             if (enabled) //if the console is enabled...
             {
-                if (!Microsoft.Xna.Framework.GamerServices.Guide.IsVisible)
+                if (!Guide.IsVisible)
                 {
                     //assume 'shift' isn't being pressed
                     bool shift = false;
@@ -473,9 +473,6 @@ namespace TweakConsole
 
             Color bgColor = new Color(0.25f, 0.25f, 0.25f, 0.8f * alpha);
             Color tColor = new Color(0.40f, 0.40f, 0.40f, 0.8f * alpha);
-
-            Color topLine = new Color(0.1f, 0.1f, 0.1f, 0.8f * alpha);
-            Color botLine = new Color(0.5f, 0.5f, 0.5f, 0.8f * alpha);
 
             Color textColor = new Color(1, 1, 1, 1f * alpha);
 
